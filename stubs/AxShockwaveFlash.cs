@@ -1,5 +1,5 @@
 // Stand-in for the Shockwave Flash ActiveX player, which can't be had here: it plays no movie.
-// It shows the movie it was last given and each variable the program set (name = value), and its
+// It shows the movie it was last given, with how many it was given, and each variable the program set (name = value), and its
 // one-line text box takes what the movie would send with fscommand: on Enter the first word is
 // the command and the rest its args.
 using System;
@@ -76,7 +76,7 @@ namespace AxShockwaveFlashObjects
 
 		private void showState()
 		{
-			string text = "movie: " + (Movies.Count > 0 ? Movies[Movies.Count - 1] : "") + Environment.NewLine;
+			string text = "movie " + Movies.Count + ": " + (Movies.Count > 0 ? Movies[Movies.Count - 1] : "") + Environment.NewLine;
 			foreach (KeyValuePair<string, string> v in variables)
 				text += v.Key + " = " + v.Value + Environment.NewLine;
 			screen.Text = text;

@@ -12,6 +12,7 @@ public class MainFormTests : IDisposable
 {
 	private string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 	private string oldDir = Directory.GetCurrentDirectory();
+	private string oldDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
 
 	public MainFormTests()
 	{
@@ -22,6 +23,7 @@ public class MainFormTests : IDisposable
 	public void Dispose()
 	{
 		Directory.SetCurrentDirectory(oldDir);
+		Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", oldDesktop);
 		Directory.Delete(dir, true);
 	}
 
@@ -73,5 +75,63 @@ public class MainFormTests : IDisposable
 			Trace.Listeners.Remove(listener);
 		}
 		Assert.Equal("FLASH: hello" + Environment.NewLine, output.ToString());
+	}
+
+	// Sends load with the desktop at a new folder holding files, the folder dialog answered OK or Cancel.
+	private AxShockwaveFlash Load(bool ok, params string[] files)
+	{
+		string photos = Path.Combine(dir, "写真");
+		foreach (string file in files) {
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(photos, file)));
+			File.WriteAllText(Path.Combine(photos, file), "");
+		}
+		Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", photos);
+		AxShockwaveFlash flash = StartFlash();
+		Timer timer = new Timer();
+		timer.Interval = 100;
+		timer.Tick += delegate {
+			foreach (Form form in Application.OpenForms) {
+				if (form.Modal) {
+					timer.Stop();
+					(ok ? form.AcceptButton : form.CancelButton).PerformClick();
+					return;
+				}
+			}
+		};
+		timer.Start();
+		flash.Send("load");
+		timer.Dispose();
+		return flash;
+	}
+
+	private string ReadPhotoList()
+	{
+		// Bytes, so that a byte order mark or another encoding shows.
+		return System.Text.Encoding.GetEncoding("Shift_JIS").GetString(File.ReadAllBytes(Path.Combine(dir, "photo.txt")));
+	}
+
+	[Fact]
+	public void LoadListsTheImagesBelowTheChosenFolderAndReloadsTheMovie()
+	{
+		AxShockwaveFlash flash = Load(true, "a.jpg", "sub/b.jpeg", "c.txt");
+		string photos = Path.Combine(dir, "写真");
+		Assert.Equal(photos + "/a.jpg\n" + photos + "/sub/b.jpeg", ReadPhotoList());
+		Assert.Equal(new[] { dir + "/photorium.swf", dir + "/", dir + "/photorium.swf" }, flash.Movies);
+	}
+
+	[Fact]
+	public void LoadOfAFolderWithNoImagesKeepsTheOldList()
+	{
+		File.WriteAllText(Path.Combine(dir, "photo.txt"), "old");
+		Load(true, "c.txt");
+		Assert.Equal("old", ReadPhotoList());
+	}
+
+	[Fact]
+	public void CancelledLoadWritesNothing()
+	{
+		AxShockwaveFlash flash = Load(false, "a.jpg");
+		Assert.False(File.Exists(Path.Combine(dir, "photo.txt")));
+		Assert.Equal(new[] { dir + "/photorium.swf" }, flash.Movies);
 	}
 }
