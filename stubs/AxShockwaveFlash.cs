@@ -1,7 +1,7 @@
 // Stand-in for the Shockwave Flash ActiveX player, which can't be had here: it plays no movie.
-// It shows the movie it was last given, with how many it was given, and each variable the program set (name = value), and its
-// one-line text box takes what the movie would send with fscommand: on Enter the first word is
-// the command and the rest its args.
+// It shows the movie it was last given, with how many it was given, and each variable the program
+// set (name = value), and its one-line text box takes what the movie would send with fscommand:
+// on Enter the first word is the command and the rest its args.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

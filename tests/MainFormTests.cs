@@ -11,12 +11,14 @@ using Xunit;
 public class MainFormTests : IDisposable
 {
 	private string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+	private string photos;
 	private string oldDir = Directory.GetCurrentDirectory();
 	private string oldDesktop = Environment.GetEnvironmentVariable("XDG_DESKTOP_DIR");
 
 	public MainFormTests()
 	{
 		Directory.CreateDirectory(dir);
+		photos = Path.Combine(dir, "写真");
 		Directory.SetCurrentDirectory(dir);
 	}
 
@@ -80,7 +82,6 @@ public class MainFormTests : IDisposable
 	// Sends load with the desktop at a new folder holding files, the folder dialog answered OK or Cancel.
 	private AxShockwaveFlash Load(bool ok, params string[] files)
 	{
-		string photos = Path.Combine(dir, "写真");
 		foreach (string file in files) {
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(photos, file)));
 			File.WriteAllText(Path.Combine(photos, file), "");
@@ -114,7 +115,6 @@ public class MainFormTests : IDisposable
 	public void LoadListsTheImagesBelowTheChosenFolderAndReloadsTheMovie()
 	{
 		AxShockwaveFlash flash = Load(true, "a.jpg", "sub/b.jpeg", "c.txt");
-		string photos = Path.Combine(dir, "写真");
 		Assert.Equal(photos + "/a.jpg\n" + photos + "/sub/b.jpeg", ReadPhotoList());
 		Assert.Equal(new[] { dir + "/photorium.swf", dir + "/", dir + "/photorium.swf" }, flash.Movies);
 	}
