@@ -138,10 +138,15 @@ namespace Photorium
 				new System.Collections.Specialized.StringCollection();
 			// A pattern with no dot matches any name ending in jpg, such as photo.jpg or foojpg,
 			// so both calls are needed to cover .jpeg too.
-			list.AddRange(System.IO.Directory.GetFiles(dirPath, "*jpg"));
-			list.AddRange(System.IO.Directory.GetFiles(dirPath, "*jpeg"));
-			// そのディレクトリにあるディレクトリの配列
-			string[] dirs = System.IO.Directory.GetDirectories(dirPath);
+			string[] dirs = new string[0];
+			try {
+				list.AddRange(System.IO.Directory.GetFiles(dirPath, "*jpg"));
+				list.AddRange(System.IO.Directory.GetFiles(dirPath, "*jpeg"));
+				// そのディレクトリにあるディレクトリの配列
+				dirs = System.IO.Directory.GetDirectories(dirPath);
+			} catch (UnauthorizedAccessException) {
+				// 読めないディレクトリは飛ばす
+			}
 			// ディレクトリが存在するていたら、それぞれのディレクトリを引数に再帰的に実行する
 			foreach (string dir in dirs){
 				// Recursion descends into every subfolder; results are appended after the files of

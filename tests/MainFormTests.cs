@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using AxShockwaveFlashObjects;
 using Photorium;
@@ -125,6 +126,30 @@ public class MainFormTests : IDisposable
 		File.WriteAllText(Path.Combine(dir, "photo.txt"), "old");
 		Load(true, "c.txt");
 		Assert.Equal("old", ReadPhotoList());
+	}
+
+	[DllImport("libc")] private static extern int chmod(string path, int mode);
+	[DllImport("libc")] private static extern int setfsuid(int uid);
+
+	[Fact]
+	public void LoadSkipsAFolderItMayNotRead()
+	{
+		string locked = Path.Combine(photos, "locked");
+		Directory.CreateDirectory(locked);
+		File.WriteAllText(Path.Combine(photos, "a.jpg"), "");
+		File.WriteAllText(Path.Combine(locked, "b.jpg"), "");
+		chmod(locked, 0);
+		chmod(dir, 0x1ff);
+		// The display is opened first; then root, who reads every folder, looks at this thread's files as nobody.
+		StartFlash();
+		int uid = setfsuid(65534);
+		try {
+			Load(true);
+		} finally {
+			setfsuid(uid);
+			chmod(locked, 0x1c0);
+		}
+		Assert.Equal(photos + "/a.jpg", ReadPhotoList());
 	}
 
 	[Fact]
