@@ -120,9 +120,9 @@ namespace Photorium
 				// 最後の改行を削除
 				ret = ret.Substring(0, ret.Length -1);
 				// Shift_JIS で書き出す
-				StreamWriter sw = new StreamWriter(@".\photo.txt", false, System.Text.Encoding.GetEncoding ("Shift_JIS"));
-				sw.Write(ret);
-				sw.Close();
+				using (StreamWriter sw = new StreamWriter(@".\photo.txt", false, System.Text.Encoding.GetEncoding ("Shift_JIS"))) {
+					sw.Write(ret);
+				}
 			}
 		}
 
