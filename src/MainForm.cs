@@ -96,8 +96,7 @@ namespace Photorium
 		private void loadSWF(string fileName) {
 			// The movie path is built from the current directory, so it depends on where the
 			// program is started from.
-			string p = System.IO.Directory.GetCurrentDirectory () + System.IO.Path.DirectorySeparatorChar + fileName;
-			flash.LoadMovie(0, p);
+			flash.LoadMovie(0, System.IO.Directory.GetCurrentDirectory () + System.IO.Path.DirectorySeparatorChar + fileName);
 		}
 
 		/// <summary>
@@ -112,10 +111,9 @@ namespace Photorium
 				// images nothing is written, so an older photo.txt stays in place.
 				string ret = "";
 				foreach (string f in fs) {
-					// Backslashes become forward slashes so the movie reads the paths as URLs.
-					string abs_f = f.Replace("\\", "/");
 					Trace.WriteLine(f);
-					ret += abs_f + "\n";
+					// Backslashes become forward slashes so the movie reads the paths as URLs.
+					ret += f.Replace("\\", "/") + "\n";
 				}
 				// 最後の改行を削除
 				ret = ret.Substring(0, ret.Length -1);
