@@ -109,17 +109,17 @@ namespace Photorium
 			if (fs.Length > 0) {
 				// Paths are joined with newlines and the trailing one is removed below; with no
 				// images nothing is written, so an older photo.txt stays in place.
-				string ret = "";
+				string photoList = "";
 				foreach (string f in fs) {
 					Trace.WriteLine(f);
 					// Backslashes become forward slashes so the movie reads the paths as URLs.
-					ret += f.Replace("\\", "/") + "\n";
+					photoList += f.Replace("\\", "/") + "\n";
 				}
 				// 最後の改行を削除
-				ret = ret.Substring(0, ret.Length -1);
+				photoList = photoList.Substring(0, photoList.Length -1);
 				// Shift_JIS で書き出す
 				using (StreamWriter sw = new StreamWriter(@".\photo.txt", false, System.Text.Encoding.GetEncoding ("Shift_JIS"))) {
-					sw.Write(ret);
+					sw.Write(photoList);
 				}
 			}
 		}
